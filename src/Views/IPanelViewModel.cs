@@ -1,0 +1,19 @@
+namespace AnalyzeUI.Views.Report.Views
+{
+    public interface IPanelViewModel
+    {
+        #region 公开方法
+        /// <summary>
+        /// Called to fill the panel before it is shown.
+        /// </summary>
+        void Load();
+
+        /// <summary>
+        /// 加载完后验证
+        /// </summary>
+        /// <returns></returns>
+        (bool isBool, string message) Verification();
+
+        #endregion
+    }
+}
