@@ -5,7 +5,6 @@ using AnalyzeUI.Engine.Models;
 using AnalyzeUI.Reports.Models;
 using AnalyzeUI.Engine.Models.Data;
 using LUE.Binder;
-using Swordfish.NET.Collections;
 
 namespace AnalyzeUI.Views.Report.Views.Panels
 {
