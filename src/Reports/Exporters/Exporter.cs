@@ -13,6 +13,8 @@ namespace AnalyzeUI.Reports.Exporters
     {
         private readonly CancellationTokenSource cancellation = new CancellationTokenSource();
 
+        #region 公开属性
+
         /// <summary>
         /// Shown in the exporter list.
         /// </summary>
@@ -21,6 +23,10 @@ namespace AnalyzeUI.Reports.Exporters
         public ExportProgress Progress { get; } = new ExportProgress();
 
         protected ReportSettings Settings { get; } = new ReportSettings();
+
+        #endregion
+
+        #region 公开方法
 
         /// <summary>
         /// Fills the settings; the progress maximums are known when this returns.
@@ -53,9 +59,15 @@ namespace AnalyzeUI.Reports.Exporters
 
         public void Dispose() => cancellation.Dispose();
 
+        #endregion
+
+        #region 内部方法
+
         /// <summary>
         /// Writes the report and returns its path.
         /// </summary>
         protected abstract string Export(CancellationToken token);
+
+        #endregion
     }
 }

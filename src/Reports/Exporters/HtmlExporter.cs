@@ -22,9 +22,15 @@ namespace AnalyzeUI.Reports.Exporters
         /// <summary>
         /// The chosen nodes in report order; each node without children has a module progress.
         /// </summary>
+        #region 内部属性
+
         private readonly List<(ExportPackage package, ExportNode node, int depth, ModuleProgress module)> rows = new List<(ExportPackage, ExportNode, int, ModuleProgress)>();
 
         private readonly List<(ExportPackage package, string file)> sourceFiles = new List<(ExportPackage, string)>();
+
+        #endregion
+
+        #region 公开方法
 
         public override string Name => @"HTML";
 
@@ -44,6 +50,10 @@ namespace AnalyzeUI.Reports.Exporters
             Progress.MaxValue = rows.Count(o => o.module != null) + 1;
             Progress.FileProgress.MaxValue = sourceFiles.Count;
         }
+
+        #endregion
+
+        #region 内部方法
 
         protected override string Export(CancellationToken token)
         {
@@ -163,5 +173,7 @@ namespace AnalyzeUI.Reports.Exporters
         }
 
         private static string Encode(string text) => WebUtility.HtmlEncode(text);
+
+        #endregion
     }
 }
