@@ -58,8 +58,10 @@ namespace AnalyzeUI.Reports.Exporters
         protected override string Export(CancellationToken token)
         {
             var path = Path.Combine(Settings.ExportDir, Settings.ReportName + @".html");
-            var modules = rows.Select(o => o.module).Where(o => o != null).ToList();
-            modules.ForEach(o => Progress.ModuleProgressChange?.Invoke(o));
+            foreach (var (_, _, _, module) in rows.Where(o => o.module != null))
+            {
+                Progress.ModuleProgressChange?.Invoke(module);
+            }
 
             var html = new StringBuilder($@"<!DOCTYPE html><html><head><meta charset=""utf-8""><title>{Encode(Settings.ReportName)}</title></head><body><h1>{Encode(Settings.ReportName)}</h1>");
             AppendTable(html, new Dictionary<string, string>
@@ -71,6 +73,7 @@ namespace AnalyzeUI.Reports.Exporters
                 [Lang.Get(LangKey.Submitter)] = Settings.Submitter,
             });
 
+            var modulesDone = 0;
             var filesDone = 0;
             foreach (var package in Settings.Packages)
             {
@@ -89,7 +92,7 @@ namespace AnalyzeUI.Reports.Exporters
                     {
                         module.ProgressValueChange?.Invoke(module.MaxValue);
                         module.ProgressStatusChange?.Invoke(ProgressStatus.Completed);
-                        Progress.ProgressValueChange?.Invoke(modules.IndexOf(module) + 1);
+                        Progress.ProgressValueChange?.Invoke(++modulesDone);
                     }
                 }
 
