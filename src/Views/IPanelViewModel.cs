@@ -12,7 +12,7 @@ namespace AnalyzeUI.Views.Report.Views
         /// 加载完后验证
         /// </summary>
         /// <returns></returns>
-        (bool isBool, string message) Verification();
+        (bool isSuccess, string message) Verification();
 
         #endregion
     }

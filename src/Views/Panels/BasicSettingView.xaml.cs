@@ -164,14 +164,14 @@ namespace AnalyzeUI.Views.Report.Views.Panels
             // Each line is split on spaces and CR, then the first token is used as Id and the
             // second as Name. A line with only one token throws, and a name with spaces keeps only
             // its first word.
-            foreach (var s in text.Split('\n'))
+            foreach (var line in text.Split('\n'))
             {
-                if (string.IsNullOrEmpty(s))
+                if (string.IsNullOrEmpty(line))
                 {
                     continue;
                 }
 
-                var items = s.Split(new[] { " ", "\r" }, StringSplitOptions.RemoveEmptyEntries);
+                var items = line.Split(new[] { " ", "\r" }, StringSplitOptions.RemoveEmptyEntries);
                 caseTypes.Add(new CaseType { Id = items[0], Name = items[1] });
             }
 

@@ -75,7 +75,7 @@ namespace AnalyzeUI.Views.Report.Views.Panels
             }
         }
 
-        public (bool isBool, string message) Verification() => (true, string.Empty);
+        public (bool isSuccess, string message) Verification() => (true, string.Empty);
 
         #endregion
 

@@ -65,7 +65,7 @@ namespace AnalyzeUI.Views.Report.Views.Panels
         /// <summary>
         /// Always passes, since every combination of these options is allowed.
         /// </summary>
-        public (bool isBool, string message) Verification() => (true, string.Empty);
+        public (bool isSuccess, string message) Verification() => (true, string.Empty);
 
         #endregion
     }
