@@ -13,36 +13,25 @@ namespace AnalyzeUI.Views.Report.Converters
 
         protected override object ConvertOverride(object value, Type targetType)
         {
-            ProgressStatus status;
-            if (value is ProgressStatus)
-            {
-                status = (ProgressStatus)value;
-            }
-            else
+            if (!(value is ProgressStatus status))
             {
                 // Values that are not a ProgressStatus, such as null before binding, show the
                 // standard light.
                 return LightProgressType.Standard;
             }
 
-            LightProgressType type;
             switch (status)
             {
                 case ProgressStatus.Failed:
-                    type = LightProgressType.Failed;
-                    break;
+                    return LightProgressType.Failed;
                 // Canceled shows the same light as Failed.
                 case ProgressStatus.Canceled:
-                    type = LightProgressType.Failed;
-                    break;
+                    return LightProgressType.Failed;
                 case ProgressStatus.Waiting:
-                    type = LightProgressType.Waiting;
-                    break;
+                    return LightProgressType.Waiting;
                 default:
-                    type = LightProgressType.Standard;
-                    break;
+                    return LightProgressType.Standard;
             }
-            return type;
         }
 
         protected override object ConvertBackOverride(object value, Type targetType)

@@ -134,9 +134,7 @@ namespace AnalyzeUI.Views.Report.Views
             };
             Task.Run(async () =>
             {
-                var exportResult = await exporter.ExportAsync().ConfigureAwait(false);
-
-                result = exportResult;
+                result = await exporter.ExportAsync().ConfigureAwait(false);
                 // The exporter is disposed as soon as it returns, so commands that use it later,
                 // such as cancel, reach a disposed object.
                 exporter.Dispose();
@@ -155,7 +153,7 @@ namespace AnalyzeUI.Views.Report.Views
             timer.Interval = new TimeSpan(0, 0, 1);
             // Counts ticks instead of measuring real time, so a late tick under load makes the
             // shown duration fall behind.
-            timer.Tick += (o, e) => { Duration = Duration.Add(new TimeSpan(0, 0, 1)); };
+            timer.Tick += (o, e) => { Duration = Duration.Add(timer.Interval); };
             timer.Start();
         }
 
