@@ -19,11 +19,11 @@ namespace AnalyzeUI.Reports.Exporters
     /// </summary>
     public class HtmlExporter : Exporter
     {
+        #region 内部属性
+
         /// <summary>
         /// The chosen nodes in report order; each node without children has a module progress.
         /// </summary>
-        #region 内部属性
-
         private readonly List<(ExportPackage package, ExportNode node, int depth, ModuleProgress module)> rows = new List<(ExportPackage, ExportNode, int, ModuleProgress)>();
 
         private readonly List<(ExportPackage package, string file)> sourceFiles = new List<(ExportPackage, string)>();
